@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class RateGameOKButton : MyButton {
+
+	void OnMouseUp () {
+		
+		if (GameManager.isOnDialog && !isDialogButton)
+			return;
+		
+		myRenderer.sprite = sprNormal;
+		
+		if (!isMouseOver)
+			return;
+		
+		animator.SetBool("Hide", true);
+		
+		PlayerPrefs.SetInt("RateGame", 1);
+		Application.OpenURL("market://details?id=com.callalix.fattydragons");
+		
+		// Clearing isOnDialog lets the buttons behind the dialog respond again.
+		GameManager.isOnDialog = false;
+		Destroy (this.transform.parent.gameObject);
+	}
+}
