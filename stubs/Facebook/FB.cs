@@ -96,12 +96,14 @@ namespace Facebook
 
         public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData = null)
         {
-            callback?.Invoke(Answer(query, method, formData ?? new Dictionary<string, string>(), null));
+            var result = Answer(query, method, formData ?? new Dictionary<string, string>(), null);
+            callback?.Invoke(result);
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate callback, WWWForm formData)
         {
-            callback?.Invoke(Answer(query, method, formData.fields, formData.files.Values.FirstOrDefault()));
+            var result = Answer(query, method, formData.fields, formData.files.Values.FirstOrDefault());
+            callback?.Invoke(result);
         }
 
         /// <summary>

@@ -60,6 +60,7 @@ namespace UnityEngine
             invokes.Clear();
             destroying.Clear();
             contacts.Clear();
+            drawn.Clear();
             PlayerPrefs.DeleteAll();
             time = fixedTime = 0;
             levelToLoad = loadedLevel = -1;
