@@ -40,13 +40,18 @@ public class RankingTests
     }
 
     [Fact]
-    public void SignInErrorShowsTheMessageInsteadOfLoading()
+    public void SignInErrorOrDeclineShowsItsMessageInsteadOfLoading()
     {
         Play.Start("{\"appId\":\"7\",\"friends\":[]}");
         ToRanking();
         Assert.StartsWith("Login unsuccessfully.", Text("Connection Error"));
         Assert.Null(GameObject.Find("Loading"));
         Assert.Null(GameObject.Find("rankingUsername0"));
+
+        Play.Start("{\"appId\":\"7\",\"user\":{\"id\":\"1\",\"name\":\"Me\"},\"declinesLogin\":true}");
+        ToRanking();
+        Assert.StartsWith("You need \n facebook permission", Text("Connection Error"));
+        Assert.Null(GameObject.Find("Loading"));
     }
 
     [Fact]

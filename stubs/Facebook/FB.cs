@@ -37,6 +37,7 @@ namespace Facebook
         {
             public string appId { get; set; }
             public Account user { get; set; }
+            public bool declinesLogin { get; set; }
             public List<Account> friends { get; set; } = new List<Account>();
         }
 
@@ -81,6 +82,12 @@ namespace Facebook
             if (Data.user == null)
             {
                 callback?.Invoke(new FBResult { Error = "Login failed: no user" });
+                return;
+            }
+            if (Data.declinesLogin)
+            {
+                // The user closed the permission dialog: no error, and no session.
+                callback?.Invoke(new FBResult { Text = JsonSerializer.Serialize(new { is_logged_in = false, cancelled = true }) });
                 return;
             }
             IsLoggedIn = true;

@@ -112,7 +112,7 @@ namespace UnityEngine
             click = point;
         }
 
-        /// <summary>A click on a sprite: mouse enter, over and up on the object in the next frame.</summary>
+        /// <summary>A tap on a sprite: mouse enter, over, up and exit on the object in the next frame.</summary>
         public static void Click(GameObject target)
         {
             fire = true;
@@ -133,7 +133,7 @@ namespace UnityEngine
                 Physics();
             }
             if (mouseTarget != null)
-                foreach (var message in new[] { "OnMouseEnter", "OnMouseOver", "OnMouseUp" })
+                foreach (var message in new[] { "OnMouseEnter", "OnMouseOver", "OnMouseUp", "OnMouseExit" })
                     SendAll(mouseTarget, message);
             mouseTarget = null;
             Each("Update");
