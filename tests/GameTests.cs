@@ -245,12 +245,7 @@ public class GameTests
 
     static bool Shows()
     {
-        var saved = System.Console.Out;
-        var output = new System.IO.StringWriter();
-        System.Console.SetOut(output);
-        TortaVex.showAd();
-        System.Console.SetOut(saved);
-        return output.ToString().Contains("AdMob: interstitial shown");
+        return Play.Printed(TortaVex.showAd).Contains("AdMob: interstitial shown");
     }
 
     [Fact]

@@ -39,10 +39,15 @@ static class Play
     /// <summary>Runs the player's commands and returns what they printed.</summary>
     public static string Run(params string[] commands)
     {
+        return Printed(() => { foreach (var command in commands) Player.Do(command); });
+    }
+
+    public static string Printed(Action action)
+    {
         var saved = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
-        try { foreach (var command in commands) Player.Do(command); }
+        try { action(); }
         finally { Console.SetOut(saved); }
         return output.ToString();
     }
@@ -61,10 +66,7 @@ static class Play
     /// </summary>
     public static string Guide(Func<bool> done, float dy = 0)
     {
-        var saved = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
+        var output = Printed(() =>
         {
             for (int frame = 0; frame < 90 * 60 && !done(); frame++)
             {
@@ -75,10 +77,9 @@ static class Play
                 Dragon.rigidbody2D.velocity = Vector2.zero;
                 Engine.Frame();
             }
-        }
-        finally { Console.SetOut(saved); }
+        });
         Assert.True(done());
-        return output.ToString();
+        return output;
     }
 
     /// <summary>A run that scores score points, then falls to the ground and ends in game over.</summary>

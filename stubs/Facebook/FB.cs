@@ -42,6 +42,7 @@ namespace Facebook
         }
 
         static Graph graph;
+        const string NoSession = "An active access token must be used";
 
         /// <summary>The photos and feed posts made in this run, each with its "path" and fields.</summary>
         public static readonly List<Dictionary<string, object>> posts = new List<Dictionary<string, object>>();
@@ -120,7 +121,7 @@ namespace Facebook
         static FBResult Answer(string query, HttpMethod method, Dictionary<string, string> fields, byte[] image)
         {
             if (!IsLoggedIn)
-                return new FBResult { Error = "An active access token must be used" };
+                return new FBResult { Error = NoSession };
             var path = query.TrimStart('/').Split('?')[0];
             var user = Data.user;
             if (path == "me/scores" && method == HttpMethod.POST)
@@ -149,7 +150,7 @@ namespace Facebook
         public static void Feed(string toId, string link, string linkName, string linkCaption, string linkDescription, string picture,
             string mediaSource, string actionName, string actionLink, string reference, Dictionary<string, string[]> properties, FacebookDelegate callback)
         {
-            var result = !IsLoggedIn ? new FBResult { Error = "An active access token must be used" }
+            var result = !IsLoggedIn ? new FBResult { Error = NoSession }
                 : Post(new Dictionary<string, object> { ["path"] = "feed", ["to"] = toId, ["link"] = link, ["name"] = linkName, ["picture"] = picture });
             callback?.Invoke(result);
         }
