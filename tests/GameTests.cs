@@ -280,8 +280,7 @@ public class GameTests
         Assert.Equal("ParticleFront", GameObject.Find("Particles").GetComponent<Renderer>().sortingLayerName);
         var manager = Object.FindObjectOfType(typeof(GameManager));
         Play.Dragon.RestartGame();
-        Play.Run("wait 0");
-        Play.Run("tap");
+        Play.Run("wait 0.1");
         Assert.True(manager == null);
         Assert.Equal("Game", Application.loadedLevelName);
     }
