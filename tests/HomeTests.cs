@@ -50,6 +50,6 @@ public class HomeTests
         Assert.Equal(new[] { "RankingBtnClose" }, Engine.drawn.Select(item => item.style.name));
         Play.Run("click RankingBtnClose");
         Assert.Null(GameObject.Find("OpenStore"));
-        Assert.Contains("open URL: market://details?id=com.callalix.fattydragons", Play.Run("click HomeBtnRate"));
+        Assert.Contains("open URL: " + UConstant.RATE_URL, Play.Run("click HomeBtnRate"));
     }
 }

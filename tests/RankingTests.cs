@@ -85,7 +85,7 @@ public class RankingTests
         FBController.PushFeed();
         FBController.PushFeed("1005");
         Assert.Equal(new object[] { "1000", "1005" }, FB.posts.Select(post => post["to"]));
-        Assert.Equal("FATTY DRAGON", FB.posts[0]["name"]);
+        Assert.Equal(UConstant.FEED_NAME, FB.posts[0]["name"]);
     }
 
     [Fact]
