@@ -94,6 +94,12 @@ namespace UnityEngine
             return objects.Where(go => go.activeInHierarchy).ToList();
         }
 
+        /// <summary>The components of the active objects, in creation order.</summary>
+        internal static List<Component> ActiveComponents()
+        {
+            return Active().SelectMany(go => go.components).ToList();
+        }
+
         static IEnumerable<GameObject> Roots()
         {
             return objects.Where(go => go.transform.parent == null);
@@ -144,7 +150,7 @@ namespace UnityEngine
                 if (call.owner != null)
                     Send(call.owner, call.method);
             }
-            foreach (var animator in Active().SelectMany(go => go.components).OfType<Animator>().ToList())
+            foreach (var animator in ActiveComponents().OfType<Animator>())
                 if (animator.enabled && animator.Due())
                     SendAll(animator.gameObject, animator.eventName);
             drawn.Clear();
@@ -165,7 +171,7 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Behaviours()
         {
-            return Active().SelectMany(go => go.components).OfType<MonoBehaviour>().Where(b => b.enabled && b.awake).ToList();
+            return ActiveComponents().OfType<MonoBehaviour>().Where(b => b.enabled && b.awake).ToList();
         }
 
         static void Each(string message)
@@ -304,7 +310,7 @@ namespace UnityEngine
         /// </summary>
         static void Physics()
         {
-            var active = Active().SelectMany(go => go.components).ToList();
+            var active = ActiveComponents();
             var colliders = active.OfType<Collider2D>().ToList();
             foreach (var body in active.OfType<Rigidbody2D>())
             {

@@ -90,7 +90,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            return Engine.Active().SelectMany(go => go.components).FirstOrDefault(type.IsInstanceOfType);
+            return Engine.ActiveComponents().FirstOrDefault(type.IsInstanceOfType);
         }
     }
 
