@@ -66,15 +66,16 @@ static class Play
     /// </summary>
     public static string Guide(Func<bool> done, float dy = 0)
     {
+        var player = Dragon;
+        var dragon = player.transform;
         var output = Printed(() =>
         {
             for (int frame = 0; frame < 90 * 60 && !done(); frame++)
             {
-                var dragon = Dragon.transform;
                 var gap = Engine.Active().Where(go => go.name == "Gap" && go.transform.position.x > dragon.position.x - 1.5f)
                     .OrderBy(go => go.transform.position.x).First();
                 dragon.position = new Vector3(dragon.position.x, gap.transform.position.y + dy, 0);
-                Dragon.rigidbody2D.velocity = Vector2.zero;
+                player.rigidbody2D.velocity = Vector2.zero;
                 Engine.Frame();
             }
         });
