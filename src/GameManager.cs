@@ -247,6 +247,12 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     private void SetFBScore(FBResult result)
     {
+        if (result.Error != null)
+        {
+            Debug.Log(result.Error);
+            return;
+        }
+
         FBUserList fbUserList = new FBUserList();
         fbUserList = FBController.ScoreToFBUserList(result.Text);
 
@@ -357,6 +363,7 @@ public class GameManager : MonoBehaviour {
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
 
         var wwwForm = new WWWForm();
         wwwForm.AddBinaryData("image", screenshot, "FattyDragon.png");

@@ -149,6 +149,12 @@ public class RankingManager : MonoBehaviour {
 	/// </summary>
 	public void Callback(FBResult result)
 	{
+		if (result.Error != null)
+		{
+			Debug.Log(result.Error);
+			return;
+		}
+
 		FBUserList fbFriendList = new FBUserList();
 		fbFriendList = FBController.ScoreToFBUserList (result.Text);
 		
@@ -229,7 +235,7 @@ public class RankingManager : MonoBehaviour {
 				cupOrder.name = "rankingOrder" + index;
 				cupOrder.transform.position = new Vector3 (0.2f, 0.96f - (index * marginBottom), 0);
 				cupOrder.AddComponent<GUIText>();
-				cupOrder.guiText.text = (index + 1).ToString();
+				cupOrder.guiText.text = (rank + 1).ToString();
 				cupOrder.guiText.font = styleScore.font;
 				cupOrder.guiText.fontSize = Mathf.RoundToInt (80 * Screen.width / 1536f);
 				cupOrder.transform.parent = goGenerate.transform;

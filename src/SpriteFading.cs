@@ -50,5 +50,9 @@ public class SpriteFading : MonoBehaviour {
             yield return new WaitForSeconds(0.02f);
             alpha += 0.1f;
         }
+
+        var opaque = renderer.material.color;
+        opaque.a = 1f;
+        renderer.material.color = opaque;
     }
 }

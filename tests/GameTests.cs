@@ -88,7 +88,7 @@ public class GameTests
         PlayerPrefs.SetInt("Highscore", 5);
         Play.ToGame();
         Play.GameOver(2);
-        Assert.NotNull(GameObject.Find("GrayOverlay"));
+        Assert.Equal(1f, GameObject.Find("GrayOverlay").GetComponent<SpriteFading>().renderer.material.color.a);
         Assert.NotNull(GameObject.Find("GameOver(Clone)"));
         Assert.Equal("Best score:      5", GameObject.Find("BestText").guiText.text);
         Assert.Equal("SCORE:      2", GameObject.Find("GameOverText").guiText.text);

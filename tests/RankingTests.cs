@@ -19,13 +19,13 @@ public class RankingTests
     }
 
     [Fact]
-    public void RowsRankFriendsWithTheUserAsTenthRowWhenLower()
+    public void RowsRankFriendsWithTheUserAsTenthRowAtTheirRankWhenLower()
     {
         Play.Start();
         ToRanking();
         Assert.Null(GameObject.Find("Loading"));
         Assert.Equal(new[] { "cup0", "cup1", "cup2" }, Engine.Active().Where(go => go.name.StartsWith("cup")).Select(go => go.name));
-        Assert.Equal(new[] { "4", "5", "6", "7", "8", "9", "10" }, Enumerable.Range(3, 7).Select(row => Text("rankingOrder" + row)));
+        Assert.Equal(new[] { "4", "5", "6", "7", "8", "9", "12" }, Enumerable.Range(3, 7).Select(row => Text("rankingOrder" + row)));
         Assert.Equal(new[] { "Ada Stone", "Ben Alder", "Cleo Marsh", "Dev Patel", "Eva Lund", "Finn Gray", "Gia Russo", "Hugo Brandt", "Iris Kaye", "Robin Player" },
             Enumerable.Range(0, 10).Select(row => Text("rankingUsername" + row)));
         Assert.Equal(new[] { "96", "88", "75", "61", "54", "47", "39", "33", "28", "14" }, Enumerable.Range(0, 10).Select(row => Text("rankingScore" + row)));

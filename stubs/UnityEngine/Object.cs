@@ -74,12 +74,15 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>Destroys a GameObject, or removes a component, at the end of the frame.</summary>
+        /// <summary>Destroys a GameObject, or removes a component, at the end of the frame; an asset such as a texture at once.</summary>
         public static void Destroy(Object obj)
         {
             if (obj is Component component)
                 obj = component.gameObject;
-            Engine.destroying.Add((GameObject)obj);
+            if (obj is GameObject go)
+                Engine.destroying.Add(go);
+            else
+                obj.destroyed = true;
         }
 
         public static void DontDestroyOnLoad(Object target)
