@@ -130,7 +130,7 @@ public class GameManager : MonoBehaviour {
             case GameState.STATE_FLYING:
                 {
                     getReadyFadeOut.BeginFade();
-                    playerController.SetGravity(3f);
+                    playerController.SetGravity(UConstant.BIRD_GRAVITY);
                     pipesSpwaner.SetScroll(true);
                     break;
                 }

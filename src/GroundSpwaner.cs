@@ -16,11 +16,11 @@ public class GroundSpwaner : MonoBehaviour {
         isScroll = false;
 
         // Init game mode.
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < UConstant.GROUND_NUM; i++)
         {
-            float vX = i * 30.68f;
+            float vX = i * UConstant.GROUND_LENGHT;
 
-            GameObject go = (GameObject)Instantiate(groundObject, new Vector2(vX, 0), Quaternion.identity);
+            GameObject go = (GameObject)Instantiate(groundObject, new Vector2(vX, UConstant.GROUND_Y), Quaternion.identity);
             go.transform.parent = transform;
 
             grounds.Add(go);
@@ -31,9 +31,9 @@ public class GroundSpwaner : MonoBehaviour {
 
     void Update ()
     {
-        // 15.34 is half the tile spacing. Once the first tile passes x = -10 by that margin, it is
-        // destroyed and a new one is placed after the second.
-        if (grounds[0].transform.position.x + 15.34f < -10)
+        // Once the first tile passes GROUND_END by half a tile, it is destroyed and a new one is
+        // placed after the second.
+        if (grounds[0].transform.position.x + UConstant.GROUND_LENGHT / 2 < UConstant.GROUND_END)
         {
             GenerateGrounds();
         }
@@ -41,7 +41,7 @@ public class GroundSpwaner : MonoBehaviour {
         if (isScroll)
         {
             // Ground scrolls at 3.5 units per second, slower than the obstacles' 4.4.
-            float vX = transform.position.x - 3.5f * Time.smoothDeltaTime;
+            float vX = transform.position.x - UConstant.GROUND_MOVING_SPEED * Time.smoothDeltaTime;
             transform.position = new Vector3(vX, transform.position.y, transform.position.z);
         }
 
@@ -54,7 +54,7 @@ public class GroundSpwaner : MonoBehaviour {
 
     private void GenerateGrounds()
     {
-        Vector2 v2 = new Vector2(grounds[1].transform.position.x + 30.68f, 0);
+        Vector2 v2 = new Vector2(grounds[1].transform.position.x + UConstant.GROUND_LENGHT, UConstant.GROUND_Y);
         
         GameObject go = (GameObject)Instantiate(groundObject, v2, Quaternion.identity);
         go.transform.parent = transform;

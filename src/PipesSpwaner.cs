@@ -43,11 +43,11 @@ public class PipesSpwaner : MonoBehaviour {
         isScroll = false;
 
         // Init game mode.
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < UConstant.PIPES_NUM; i++)
         {
-            float vY = Random.Range(-2.5f, 5.5f);
+            float vY = Random.Range(UConstant.PIPES_YMIN, UConstant.PIPES_YMAX);
             // Initial obstacles start at x = 15 and sit 7 apart: 15, 22, up to 50.
-            float vX = i * 7f + 15;
+            float vX = i * UConstant.PIPES_SPACING + UConstant.PIPES_START;
 
             GameObject gObject = (GameObject)Instantiate(obstacleObjects[0], new Vector2(vX, vY), Quaternion.identity);
             gObject.transform.parent = transform;
@@ -55,12 +55,12 @@ public class PipesSpwaner : MonoBehaviour {
             obstacles.Add(gObject);
         }
 
-        obstacleCount = 6;
+        obstacleCount = UConstant.PIPES_NUM;
     }
 
 	void Update () {
         // Recycles the oldest obstacle once it passes x = -30, so the count stays at six.
-        if (obstacles[0].transform.position.x < -30)
+        if (obstacles[0].transform.position.x < UConstant.PIPES_END)
         {
             GenerateObstacles();
         }
@@ -68,7 +68,7 @@ public class PipesSpwaner : MonoBehaviour {
         if (isScroll)
         {
             // Obstacles scroll at 4.4 units per second.
-            float vX = transform.position.x - 4.4f * Time.smoothDeltaTime;
+            float vX = transform.position.x - UConstant.MOVING_SPEED * Time.smoothDeltaTime;
             transform.position = new Vector3(vX, transform.position.y, transform.position.z);          
         }
 	}

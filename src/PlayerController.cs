@@ -26,7 +26,7 @@ public class PlayerController : MonoBehaviour {
     void Start()
     {
         flash = go.GetComponent<FlashFade>();
-        yForce = new Vector2(0, 10.2f);
+        yForce = new Vector2(UConstant.BIRD_X_FORCE, UConstant.BIRD_Y_FORCE);
 
         // isDeath starts true, so taps are ignored until SetGravity.
         isDeath = true;
