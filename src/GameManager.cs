@@ -59,12 +59,12 @@ public class GameManager : MonoBehaviour {
     public SpriteFading grayFadeIn;
 
     // Variables for game playing
-    private float ratioWidth = Screen.width / 1536f;
+    private float ratioWidth = Screen.width / UConstant.MASTER_WIDTH;
     /// <summary>
     /// Layout values are in a 1536x2048 reference space. On a 768x1024 screen both ratios are 0.5,
     /// so 200 reference units become 100 pixels.
     /// </summary>
-    private float ratioHeight = Screen.height / 2048f;
+    private float ratioHeight = Screen.height / UConstant.MASTER_HEIGHT;
     private Rect flyingScoreRect;
     public GUIText bestText;
     private int highscore;
@@ -96,7 +96,7 @@ public class GameManager : MonoBehaviour {
 
         styleScore = guiSkin.GetStyle("Score");
         // Font size scales with width only: 160 at 1536 pixels wide, 80 at 768.
-        styleScore.fontSize = Mathf.RoundToInt(160 * Screen.width / 1536f);
+        styleScore.fontSize = Mathf.RoundToInt(160 * Screen.width / UConstant.MASTER_WIDTH);
     }
 
     // Use this for initialization

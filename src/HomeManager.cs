@@ -50,8 +50,8 @@ public class HomeManager : MonoBehaviour {
     /// <summary>
     /// Layout is in 1536x2048 reference units, scaled per axis.
     /// </summary>
-    private float ratioWidth = Screen.width / 1536f;
-    private float ratioHeight = Screen.height / 2048f;
+    private float ratioWidth = Screen.width / UConstant.MASTER_WIDTH;
+    private float ratioHeight = Screen.height / UConstant.MASTER_HEIGHT;
 
     private Rect homeBtnPlayRect;
     private Rect homeBtnRankingRect;

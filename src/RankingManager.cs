@@ -26,8 +26,8 @@ public class RankingManager : MonoBehaviour {
 	/// <summary>
 	/// Ratios against a 1536x2048 reference layout. On a 768x1024 screen both ratios are 0.5.
 	/// </summary>
-	private float ratioWidth = Screen.width / 1536f;
-	private float ratioHeight = Screen.height / 2048f;
+	private float ratioWidth = Screen.width / UConstant.MASTER_WIDTH;
+	private float ratioHeight = Screen.height / UConstant.MASTER_HEIGHT;
 	
 	private GameObject loading;
 	private GUIStyle styleScore;
@@ -41,7 +41,7 @@ public class RankingManager : MonoBehaviour {
 		overBtnRankingClose = new Rect (getScaleWidth(664f), getScaleHeight(1880f), getScaleWidth(200f), getScaleWidth(200f));
 		
 		styleScore = guiSkin.GetStyle ("Score");
-		styleScore.fontSize = Mathf.RoundToInt (160 * Screen.width / 1536f);
+		styleScore.fontSize = Mathf.RoundToInt (160 * Screen.width / UConstant.MASTER_WIDTH);
 		
 		// Offline, a message replaces the ranking. Online, scores are fetched once the SDK is
 		// initialised.
@@ -60,7 +60,7 @@ public class RankingManager : MonoBehaviour {
 			go.transform.parent = goGenerate.transform;
 			go.AddComponent<GUIText>();
 			go.guiText.text = "You need \n an internet connection \n to view \n your facebook's friend scores";
-			go.guiText.fontSize = Mathf.RoundToInt (60 * Screen.width / 1536f);
+			go.guiText.fontSize = Mathf.RoundToInt (60 * Screen.width / UConstant.MASTER_WIDTH);
 			go.guiText.anchor = TextAnchor.UpperCenter;
 			go.guiText.alignment = TextAlignment.Center;
 			go.guiText.font = styleScore.font;
@@ -89,7 +89,7 @@ public class RankingManager : MonoBehaviour {
 		loading.transform.parent = goGenerate.transform;
 		loading.AddComponent<GUIText>();
 		loading.guiText.text = "Loading...";
-		loading.guiText.fontSize = Mathf.RoundToInt (60 * Screen.width / 1536f);
+		loading.guiText.fontSize = Mathf.RoundToInt (60 * Screen.width / UConstant.MASTER_WIDTH);
 		loading.guiText.anchor = TextAnchor.UpperCenter;
 		loading.guiText.alignment = TextAlignment.Center;
 		loading.guiText.font = styleScore.font;
@@ -106,7 +106,7 @@ public class RankingManager : MonoBehaviour {
 					go.transform.parent = goGenerate.transform;
 					go.AddComponent<GUIText>();
 					go.guiText.text = "Login unsuccessfully. \n Please try again later!";
-					go.guiText.fontSize = Mathf.RoundToInt (60 * Screen.width / 1536f);
+					go.guiText.fontSize = Mathf.RoundToInt (60 * Screen.width / UConstant.MASTER_WIDTH);
 					go.guiText.anchor = TextAnchor.UpperCenter;
 					go.guiText.alignment = TextAlignment.Center;
 					go.guiText.font = styleScore.font;
@@ -123,7 +123,7 @@ public class RankingManager : MonoBehaviour {
 					go.transform.parent = goGenerate.transform;
 					go.AddComponent<GUIText>();
 					go.guiText.text = "You need \n facebook permission \n to view \n your facebook's friend scores";
-					go.guiText.fontSize = Mathf.RoundToInt (60 * Screen.width / 1536f);
+					go.guiText.fontSize = Mathf.RoundToInt (60 * Screen.width / UConstant.MASTER_WIDTH);
 					go.guiText.anchor = TextAnchor.UpperCenter;
 					go.guiText.alignment = TextAlignment.Center;
 					go.guiText.font = styleScore.font;
@@ -237,7 +237,7 @@ public class RankingManager : MonoBehaviour {
 				cupOrder.AddComponent<GUIText>();
 				cupOrder.guiText.text = (rank + 1).ToString();
 				cupOrder.guiText.font = styleScore.font;
-				cupOrder.guiText.fontSize = Mathf.RoundToInt (80 * Screen.width / 1536f);
+				cupOrder.guiText.fontSize = Mathf.RoundToInt (80 * Screen.width / UConstant.MASTER_WIDTH);
 				cupOrder.transform.parent = goGenerate.transform;
 			}
 			
@@ -269,7 +269,7 @@ public class RankingManager : MonoBehaviour {
 			txtUsername.transform.parent = goGenerate.transform;
 			txtUsername.AddComponent<GUIText>();
 			txtUsername.guiText.text = user.name;
-			txtUsername.guiText.fontSize = Mathf.RoundToInt (80 * Screen.width / 1536f);
+			txtUsername.guiText.fontSize = Mathf.RoundToInt (80 * Screen.width / UConstant.MASTER_WIDTH);
 			
 			// score
 			GameObject txtScore = new GameObject();
@@ -279,7 +279,7 @@ public class RankingManager : MonoBehaviour {
 			txtScore.AddComponent<GUIText>();
 			txtScore.guiText.text = user.score.ToString();
 			txtScore.guiText.font = styleScore.font;
-			txtScore.guiText.fontSize = Mathf.RoundToInt (60 * Screen.width / 1536f);
+			txtScore.guiText.fontSize = Mathf.RoundToInt (60 * Screen.width / UConstant.MASTER_WIDTH);
 		}
 	}
 	

@@ -8,7 +8,7 @@ public class ScoreCounter : MonoBehaviour {
     void Awake()
     {
         // The font is 80 at 1536 pixels wide and scales linearly with width.
-        int fontSize = Mathf.RoundToInt(80 * Screen.width / 1536f);
+        int fontSize = Mathf.RoundToInt(80 * Screen.width / UConstant.MASTER_WIDTH);
         guiText.fontSize = fontSize;
     }
 
