@@ -85,15 +85,15 @@ public class FBController {
 	
 	public static void PushFeed (
 			string FeedToId = "",
-			string FeedLink = "https://play.google.com/store/apps/details?id=com.callalix.fattydragons",
-	        string FeedLinkName = "FATTY DRAGON",
-	        string FeedLinkCaption = "CAPTION",
-	        string FeedLinkDescription = "DESCRIPTION",
-	        string FeedPicture = "https://s3.mzstatic.com/us/r30/Purple/v4/de/1d/55/de1d55e9-12f3-044c-4e1b-c824e03d65cf/icon170x170.png",
-	        string FeedMediaSource = "",
-	        string FeedActionName = "",
-	        string FeedActionLink = "",
-	        string FeedReference = "",
+			string FeedLink = UConstant.FEED_LINK,
+	        string FeedLinkName = UConstant.FEED_NAME,
+	        string FeedLinkCaption = UConstant.FEED_CAPTION,
+	        string FeedLinkDescription = UConstant.FEED_DESCRIPTION,
+	        string FeedPicture = UConstant.FEED_PICTURE,
+	        string FeedMediaSource = UConstant.FEED_MEDIA_SOURCE,
+	        string FeedActionName = UConstant.FEED_ACTION_NAME,
+	        string FeedActionLink = UConstant.FEED_ACTION_LINK,
+	        string FeedReference = UConstant.FEED_REFERENCE,
 	        bool IncludeFeedProperties = false,
 	        FacebookDelegate Callback = null
 			) {

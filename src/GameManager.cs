@@ -156,7 +156,7 @@ public class GameManager : MonoBehaviour {
                     // new best defers it one game, because the decrement cancels the increment
                     // below. The counter is static, so it carries across level reloads in the same
                     // run.
-                    if(this.wasRate == 0 && rateGameCount == 5)
+                    if(this.wasRate == 0 && rateGameCount == UConstant.RATE_GAME_COUNT)
                     {
                         if (!isNewHighscore)
                         {

@@ -164,7 +164,7 @@ public class HomeManager : MonoBehaviour {
 
         if (GUI.Button(homeBtnRateRect, string.Empty, guiSkin.GetStyle("HomeBtnRate")))
         {
-            Application.OpenURL("market://details?id=com.callalix.fattydragons");
+            Application.OpenURL(UConstant.RATE_URL);
         }
     }
 }

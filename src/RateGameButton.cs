@@ -14,6 +14,6 @@ public class RateGameButton : MyButton {
 		
 		// RateGame is set to 1 before the store page is opened.
 		PlayerPrefs.SetInt("RateGame", 1);
-		Application.OpenURL("market://details?id=com.callalix.fattydragons");
+		Application.OpenURL(UConstant.RATE_URL);
 	}
 }

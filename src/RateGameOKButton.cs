@@ -15,7 +15,7 @@ public class RateGameOKButton : MyButton {
 		animator.SetBool("Hide", true);
 		
 		PlayerPrefs.SetInt("RateGame", 1);
-		Application.OpenURL("market://details?id=com.callalix.fattydragons");
+		Application.OpenURL(UConstant.RATE_URL);
 		
 		// Clearing isOnDialog lets the buttons behind the dialog respond again.
 		GameManager.isOnDialog = false;
