@@ -38,18 +38,16 @@ public static class UConstant {
 
 	private const float BTN_SCALE = 1.3f;
 	/// <summary>
-	/// Button sizes are art sizes multiplied by BTN_SCALE (1.3) and written out as literals. For
-	/// example, 478 × 1.3 ≈ 621.4. Changing BTN_SCALE does not update them, so recompute these by
-	/// hand.
+	/// Button sizes are art sizes multiplied by BTN_SCALE (1.3). For example, 478 × 1.3 ≈ 621.4.
 	/// </summary>
-	public const float HOME_BTN_PLAY_W = 621.39996f;
-	public const float HOME_BTN_PLAY_H = 621.39996f;
-	public const float HOME_BTN_SHARE_W = 456.3f;
-	public const float HOME_BTN_SHARE_H = 240.49998f;
-	public const float HOME_BTN_RANKING_W = 421.19998f;
-	public const float HOME_BTN_RANKING_H = 240.49998f;
-	public const float HOME_BTN_RATE_W = 409.5f;
-	public const float HOME_BTN_RATE_H = 240.49998f;
+	public const float HOME_BTN_PLAY_W = 478 * BTN_SCALE;
+	public const float HOME_BTN_PLAY_H = 478 * BTN_SCALE;
+	public const float HOME_BTN_SHARE_W = 351 * BTN_SCALE;
+	public const float HOME_BTN_SHARE_H = 185 * BTN_SCALE;
+	public const float HOME_BTN_RANKING_W = 324 * BTN_SCALE;
+	public const float HOME_BTN_RANKING_H = 185 * BTN_SCALE;
+	public const float HOME_BTN_RATE_W = 315 * BTN_SCALE;
+	public const float HOME_BTN_RATE_H = 185 * BTN_SCALE;
 
 
 	// GAME OVER SCENE
