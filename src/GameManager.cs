@@ -253,8 +253,7 @@ public class GameManager : MonoBehaviour {
             return;
         }
 
-        FBUserList fbUserList = new FBUserList();
-        fbUserList = FBController.ScoreToFBUserList(result.Text);
+        FBUserList fbUserList = FBController.ScoreToFBUserList(result.Text);
 
         int hight_score = PlayerPrefs.GetInt("Highscore");
 

@@ -155,8 +155,7 @@ public class RankingManager : MonoBehaviour {
 			return;
 		}
 
-		FBUserList fbFriendList = new FBUserList();
-		fbFriendList = FBController.ScoreToFBUserList (result.Text);
+		FBUserList fbFriendList = FBController.ScoreToFBUserList (result.Text);
 		
 		bool flag = false;  // Check if userid on top 10
 		// At most nine rows are drawn, and row index 9 is kept for the player's own entry.
