@@ -6,7 +6,7 @@ public static class UConstant {
 	public const float BIRD_GRAVITY = 3.0f;
 	public const float MOVING_SPEED = 4.4f;
 	/// <summary>
-	/// Two ground tiles, each GROUND_LENGHT long, are presumably leapfrogged to fill the scroll.
+	/// Two ground tiles, each GROUND_LENGHT long, are leapfrogged to fill the scroll.
 	/// </summary>
 	public const int GROUND_NUM = 2;
 	public const float GROUND_LENGHT = 30.68f;
